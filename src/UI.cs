@@ -284,7 +284,7 @@ public class UI : MonoBehaviour {
 		
 	void OnApplicationPause( bool __paused )
 	{
-		if ( __paused == true && GameManager.instance.mGameState == GameManager.State.GAME ) {
+		if ( __paused == true && GameManager.instance.mGameState == GAME_STATE.PLAYING ) {
 			// Saves and opens the pause menu only while in game and time is still running.
 			if ( Time.timeScale != 0 ) {
 				SaveManager.instance.ForceSave();
