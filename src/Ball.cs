@@ -68,7 +68,7 @@ public class Ball : MonoBehaviour
 	{
 		if(mTrailGameObject.activeSelf)
 		{
-			if (rigidbody2D.velocity.magnitude < 1f && mCollisionIgnoreTime == 0)
+			if (rigidbody2D.velocity.magnitude < 1f && mIgnoreCollisions == 0)
 			{
 					mTrailGameObject.SetActive(false);
                     mGoldenTrailGameObject.SetActive(false);
@@ -113,6 +113,9 @@ public class Ball : MonoBehaviour
         mTouchCount++;
 
         hasBounced = true;
+
+        // A touched ball is in play, which runs the countdown to the next ball.
+        GameManager.instance.SetBallInPlay();
 	}
 
 	public bool ignoreCollisions

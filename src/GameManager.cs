@@ -143,6 +143,7 @@ public class GameManager : MonoBehaviour
         HOTween.Init(true, false, true);
 
         StartCoroutine(CR_SpawnBalls());
+        StartCoroutine(CR_GullSpawner());
 
         mPlayer.onPlayerInMenuPosition += onPlayerInMenuPosition;
 
