@@ -54,9 +54,7 @@ public static class Host
                     Frames(int.Parse(lWords[1]));
                     break;
                 case "key":
-                    int lFrames = lWords.Length > 2 ? int.Parse(lWords[2]) : 1;
-                    Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), lWords[1]), lFrames);
-                    Frames(lFrames + 1);
+                    Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), lWords[1]), lWords.Length > 2 ? int.Parse(lWords[2]) : 1);
                     break;
                 case "tap":
                     tk2dUIItem lItem = Item(lWords[1]);
@@ -172,7 +170,7 @@ public static class Host
             if (lSkeleton != null)
             {
                 Spine.TrackEntry lEntry = lSkeleton.state.GetCurrent(0);
-                Console.WriteLine("skeleton " + Path(lObject) + ": " + (lEntry == null ? "-" : lEntry.Animation.Name) + ", skin " + (lSkeleton.skeleton.skinName ?? "default"));
+                Console.WriteLine("skeleton " + Path(lObject) + " at " + lObject.transform.position + ": " + (lEntry == null ? "-" : lEntry.Animation.Name) + ", skin " + (lSkeleton.skeleton.skinName ?? "default"));
             }
             Ball lBall = lObject.GetComponent<Ball>();
             if (lBall != null)

@@ -39,7 +39,7 @@ public class JoinTests
         {
             lPlay.StartRun();
             GameObject lGull = GameObject.Find("Gull");
-            string lOut = lPlay.Run("ball overheadSweetSpot", "key Space 1", "frames 30", "ball Gull", "frames 60");
+            string lOut = lPlay.Run("ball overheadSweetSpot", "key Space 1", "frames 32", "ball Gull", "frames 60");
             Assert.Contains("sound: Pelican", lOut);
             Assert.Equal(3, GameManager.instance.mScore);
             Assert.False(lGull.activeSelf);
@@ -55,7 +55,7 @@ public class JoinTests
         {
             lPlay.StartRun();
             GameObject lBall = Play.Balls()[0];
-            lPlay.Run("ball overheadSweetSpot", "key Space 1", "frames 22");
+            lPlay.Run("ball overheadSweetSpot", "key Space 1", "frames 24");
             Assert.True(lBall.transform.FindChild("Trail").gameObject.activeSelf);
             lBall.rigidbody2D.velocity = Vector2.zero;
             string lOut = lPlay.Run("frames 30");

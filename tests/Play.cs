@@ -12,14 +12,24 @@ using Xunit;
 public sealed class Play : IDisposable
 {
     public string mPrefs;
+    bool mOwnPrefs;
     StringWriter mOutput = new StringWriter();
     TextWriter mConsole = Console.Out;
 
-    public Play(string __prefs = null)
+    /// <summary>
+    /// Without __prefs the save is a new file, deleted at the end.
+    /// </summary>
+    public Play(string __prefs = null, bool __slider = false)
     {
-        mPrefs = __prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+        mOwnPrefs = __prefs == null;
+        mPrefs = __prefs ?? TempPrefs();
         Console.SetOut(mOutput);
-        Host.Start(mPrefs);
+        Host.Start(mPrefs, __slider);
+    }
+
+    public static string TempPrefs()
+    {
+        return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
     }
 
     /// <summary>
@@ -39,7 +49,7 @@ public sealed class Play : IDisposable
     /// </summary>
     public string StartRun()
     {
-        string lOut = Run("frames 30", "tap PlayButton", "frames 150");
+        string lOut = Run("frames 30", "tap PlayButton", "ball Head", "frames 150");
         if (GameObject.Find("TutorialManager(Clone)") != null)
             lOut += Run("tap TutorialNext", "frames 40", "tap TutorialNext", "frames 40");
         return lOut + Run("frames 80");
@@ -56,6 +66,14 @@ public sealed class Play : IDisposable
         throw new ArgumentException(__name);
     }
 
+    /// <summary>
+    /// The newest ball, the menu ball aside.
+    /// </summary>
+    public static GameObject Ball()
+    {
+        return Balls().Last();
+    }
+
     public static GameObject[] Balls()
     {
         return GameObject.FindGameObjectsWithTag("Balls").Where(b => b.name != "menuBall").ToArray();
@@ -64,6 +82,7 @@ public sealed class Play : IDisposable
     public void Dispose()
     {
         Console.SetOut(mConsole);
-        File.Delete(mPrefs);
+        if (mOwnPrefs)
+            File.Delete(mPrefs);
     }
 }

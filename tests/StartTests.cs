@@ -12,8 +12,8 @@ public class StartTests
             Assert.Contains("sound: Music", lOut);
             Assert.Contains("sprite Game/Background/Pitch: pitch_park", lOut);
             Assert.Contains("text UI/MainMenuRoot(Clone)/ScoreBranch/HighScore: 0", lOut);
-            Assert.Contains("skeleton UI/MainMenuRoot(Clone)/ScoreBranch/Toucan: toucan_moving", lOut);
-            Assert.Contains("skeleton PlayerRoot/Player: -, skin tracksuit", lOut);
+            Assert.Contains("ScoreBranch/Toucan at (0.0, 0.0, 0.0): toucan_moving", lOut);
+            Assert.Contains("skeleton PlayerRoot/Player at (0.0, -1.9, 0.0): -, skin tracksuit", lOut);
             Assert.Equal(0f, UI.instance.mMainMenu.transform.localPosition.y);
 
             GameObject lMenuBall = GameObject.Find("menuBall");
