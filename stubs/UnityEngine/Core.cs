@@ -105,11 +105,6 @@ namespace UnityEngine
             get { return (Transform)mComponents[0]; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -414,11 +409,6 @@ namespace UnityEngine
             return false;
         }
 
-        public int childCount
-        {
-            get { return mChildren.Count; }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return mChildren.ToList().GetEnumerator();
@@ -464,7 +454,7 @@ namespace UnityEngine
 
         public static bool hasQuit;
 
-        public static int frameCount;
+        internal static int frameCount;
 
         public static IEnumerable<GameObject> objects
         {

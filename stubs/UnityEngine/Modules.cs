@@ -261,7 +261,6 @@ namespace UnityEngine
         public void SetColor(string __property, Color __value) { mValues[__property] = __value; }
         public void SetTextureOffset(string __property, Vector2 __value) { mValues[__property + "_ST"] = __value; }
 
-        public float GetFloat(string __property) { return mValues.ContainsKey(__property) ? (float)mValues[__property] : 0; }
         public Color GetColor(string __property) { return mValues.ContainsKey(__property) ? (Color)mValues[__property] : Color.white; }
         public Vector2 GetTextureOffset(string __property) { return mValues.ContainsKey(__property + "_ST") ? (Vector2)mValues[__property + "_ST"] : Vector2.zero; }
     }

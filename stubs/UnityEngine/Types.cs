@@ -43,7 +43,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 __a, Vector2 __b) { return new Vector2(__a.x - __b.x, __a.y - __b.y); }
         public static Vector2 operator -(Vector2 __a) { return new Vector2(-__a.x, -__a.y); }
         public static Vector2 operator *(Vector2 __a, float __d) { return new Vector2(__a.x * __d, __a.y * __d); }
-        public static Vector2 operator *(float __d, Vector2 __a) { return new Vector2(__a.x * __d, __a.y * __d); }
         public static Vector2 operator /(Vector2 __a, float __d) { return new Vector2(__a.x / __d, __a.y / __d); }
 
         public static implicit operator Vector3(Vector2 __v) { return new Vector3(__v.x, __v.y, 0); }
@@ -68,18 +67,11 @@ namespace UnityEngine
             z = __z;
         }
 
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
-
-        public float magnitude
-        {
-            get { return (float)Math.Sqrt(x * x + y * y + z * z); }
-        }
 
         public static Vector3 operator +(Vector3 __a, Vector3 __b) { return new Vector3(__a.x + __b.x, __a.y + __b.y, __a.z + __b.z); }
         public static Vector3 operator -(Vector3 __a, Vector3 __b) { return new Vector3(__a.x - __b.x, __a.y - __b.y, __a.z - __b.z); }
         public static Vector3 operator *(Vector3 __a, float __d) { return new Vector3(__a.x * __d, __a.y * __d, __a.z * __d); }
-        public static Vector3 operator *(float __d, Vector3 __a) { return new Vector3(__a.x * __d, __a.y * __d, __a.z * __d); }
 
         public override string ToString()
         {
@@ -153,11 +145,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0, 0, 0); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
         public static Color cyan { get { return new Color(0, 1, 1); } }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
     public struct Rect
