@@ -123,7 +123,6 @@ namespace Boomlagoon.JSON
         public JSONValue this[string __key]
         {
             get { return mValues.ContainsKey(__key) ? mValues[__key] : null; }
-            set { mValues[__key] = value; }
         }
 
         public string GetString(string __key) { JSONValue lValue = this[__key]; return lValue == null ? string.Empty : lValue.Str; }
