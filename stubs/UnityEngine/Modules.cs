@@ -177,7 +177,6 @@ namespace UnityEngine
     public struct Ray
     {
         public Vector3 origin;
-        public Vector3 direction;
     }
 
     public struct RaycastHit
@@ -232,7 +231,6 @@ namespace UnityEngine
             Vector3 lCamera = transform.position;
             Ray lRay = new Ray();
             lRay.origin = new Vector3(lCamera.x + (__position.x / Screen.width - 0.5f) * lWidth, lCamera.y + (__position.y / Screen.height - 0.5f) * lHeight, lCamera.z);
-            lRay.direction = new Vector3(0, 0, 1);
             return lRay;
         }
     }
