@@ -87,6 +87,8 @@ public class UI : MonoBehaviour {
 		mLeftButton.OnUpUIItem += onMovementButtonUp;
 		mRightButton.OnDownUIItem += onMovementButtonDown;
 		mRightButton.OnUpUIItem += onMovementButtonUp;
+		mRunButton.OnDown += onRunButtonDown;
+		mRunButton.OnUp += onRunButtonUp;
 		mOverheadKickButton.OnDown += onOverheadKickButton;
 		mPauseGame.OnClick += onPauseGameButton;
 		

@@ -25,7 +25,7 @@ public class MoveTests
     }
 
     [Fact]
-    public void LeftShiftRunsAtFullSpeed()
+    public void LeftShiftOrTheRunButtonRunsAtFullSpeed()
     {
         using (Play lPlay = new Play())
         {
@@ -33,6 +33,10 @@ public class MoveTests
             lPlay.Run("key LeftShift 31", "key RightArrow 30", "frames 30", "show");
             Assert.Equal(PLAYER_ANIMATION.RUNNING, GameObject.Find("Player").GetComponent<Player>().mCurrentAnimation);
             Assert.Equal(4.15 * 1.15 / 2, X(), 0.1);
+            lPlay.Run("frames 2", "press RunButton", "key LeftArrow 20", "frames 20");
+            Assert.Equal(PLAYER_ANIMATION.RUNNING, GameObject.Find("Player").GetComponent<Player>().mCurrentAnimation);
+            lPlay.Run("release RunButton", "key LeftArrow 20", "frames 20");
+            Assert.Equal(PLAYER_ANIMATION.WALKING, GameObject.Find("Player").GetComponent<Player>().mCurrentAnimation);
         }
     }
 
