@@ -119,6 +119,8 @@ public static class Host
         tk2dUIItem lItem = lObject == null ? null : lObject.GetComponent<tk2dUIItem>();
         if (lItem == null)
             throw new ArgumentException("no active item " + __name);
+        if (lItem.collider != null && !lItem.collider.enabled)
+            throw new ArgumentException("item " + __name + " is hidden: its collider is off");
         return lItem;
     }
 
@@ -154,12 +156,15 @@ public static class Host
     }
 
     /// <summary>
-    /// The screen: every active text and sprite, the skeletons' animations, the balls and the zoom.
+    /// The screen: every active text, sprite and material, the skeletons' animations, the balls and
+    /// the zoom; an object whose renderer is off is not shown.
     /// </summary>
     static void Show()
     {
-        foreach (GameObject lObject in Engine.objects.Where(o => o.activeInHierarchy))
+        foreach (GameObject lObject in Engine.objects.Where(o => o.activeInHierarchy && (o.renderer == null || o.renderer.enabled)))
         {
+            if (lObject.renderer != null && lObject.renderer.material != null)
+                Console.WriteLine("material " + Path(lObject) + ": " + lObject.renderer.material);
             tk2dTextMesh lText = lObject.GetComponent<tk2dTextMesh>();
             if (lText != null)
                 Console.WriteLine("text " + Path(lObject) + ": " + lText.text);

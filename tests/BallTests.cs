@@ -126,7 +126,9 @@ public class BallTests
             lPlay.StartRun();
             lPlay.Run("frames 300");
             Assert.Single(Play.Balls());
-            lPlay.Run("ball FrontOfHead", "frames 150");
+            Assert.Contains("ClockFiller: Clock, _fillRate 0.20", lPlay.Run("show"));
+            string lOut = lPlay.Run("ball FrontOfHead", "frames 150", "show");
+            Assert.Contains("ClockFiller: Clock, _fillRate 0.7", lOut);
             Assert.Single(Play.Balls());
             lPlay.Run("frames 10");
             Assert.Equal(2, Play.Balls().Length);

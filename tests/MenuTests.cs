@@ -12,10 +12,16 @@ public class MenuTests
     {
         using (Play lPlay = new Play())
         {
+            string lOut = lPlay.Run("frames 30", "show");
+            Assert.DoesNotContain("GoldenBallsBar", lOut);
+            Host.Execute("tap PauseButton");
+            Assert.Contains("hidden", Assert.Single(Engine.errors).Message);
+            Engine.errors.Clear();
+            Assert.Null(GameObject.Find("PauseMenuRoot(Clone)"));
             lPlay.StartRun();
             lPlay.Run("tap PauseButton", "frames 40");
             Assert.Equal(0f, Time.timeScale);
-            string lOut = lPlay.Run("tap PauseMusic", "tap PauseSound", "show");
+            lOut = lPlay.Run("tap PauseMusic", "tap PauseSound", "show");
             Assert.False(SaveManager.instance.mMusicSetting);
             Assert.False(SaveManager.instance.mSoundSetting);
             Assert.True(GameObject.Find("Music").GetComponent<AudioSource>().mute);
@@ -91,8 +97,8 @@ public class MenuTests
                 lShirt.unlocked = true;
             string lOut = lPlay.Run("tap StageButton", "frames 40", "show");
             Assert.DoesNotContain("ShirtCountText", lOut);
-            Assert.Equal("TrophyGold", GameObject.Find("StagePanelRoot(Clone)/Trophy/Base").renderer.material.name);
-            Assert.Equal("TrophyGrey", GameObject.Find("StagePanelRoot(Clone)/Trophy/Head").renderer.material.name);
+            Assert.Contains("material StagePanelRoot(Clone)/Trophy/Base: TrophyGold", lOut);
+            Assert.Contains("material StagePanelRoot(Clone)/Trophy/Head: TrophyGrey", lOut);
             lOut = lPlay.Run("tap TrophyButton", "frames 40", "show");
             Assert.Contains("text TrophyPanelRoot(Clone)/Menu/TrophyTitle: TROPHY", lOut);
             lPlay.Run("tap TrophyClose", "frames 40");
@@ -117,7 +123,7 @@ public class MenuTests
             lOut = lPlay.Run("tap Shirt2", "show");
             Assert.Equal("kit02", SaveManager.instance.mCurrentShirt);
             Assert.Contains("skin kit02", lOut);
-            Assert.Equal(1f, Play.Field<Material>(GameObject.Find("Player").GetComponent<Player>(), "mShortsMaterial").GetColor("_Color").g);
+            Assert.Contains("material PlayerRoot/Player: Shorts, _Color 0.00 1.00 0.00 1.00", lOut);
             lOut = lPlay.Run("tap ShirtNext", "show");
             Assert.Contains("ShirtStageName: ???", lOut);
             Assert.Contains("Shirt0/goalsText: 2", lOut);
@@ -178,9 +184,8 @@ public class MenuTests
     {
         using (Play lPlay = new Play())
         {
-            lPlay.Run("frames 60");
-            Vector2 lOffset = GameObject.Find("Park(Clone)/River").renderer.material.GetTextureOffset("_MainTex");
-            Assert.Equal(0.05f * 1.15f, lOffset.x, 3);
+            string lOut = lPlay.Run("frames 60", "show");
+            Assert.Contains("material BackgroundHolder/Park(Clone)/River: River, _MainTex_ST 0.06 0.00", lOut);
 
             ShirtAndStageManager.instance.ChangeStage(ShirtAndStageManager.instance.GetStageList()[2]);
             lPlay.Run("frames 2");

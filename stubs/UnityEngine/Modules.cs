@@ -261,6 +261,22 @@ namespace UnityEngine
 
         public Color GetColor(string __property) { return mValues.ContainsKey(__property) ? (Color)mValues[__property] : Color.white; }
         public Vector2 GetTextureOffset(string __property) { return mValues.ContainsKey(__property + "_ST") ? (Vector2)mValues[__property + "_ST"] : Vector2.zero; }
+
+        /// <summary>
+        /// The name and each value set on it (a texture offset under the property's "_ST").
+        /// </summary>
+        public override string ToString()
+        {
+            string lText = name;
+            foreach (KeyValuePair<string, object> lValue in mValues)
+            {
+                object lSet = lValue.Value;
+                float[] lParts = lSet is Color ? new[] { ((Color)lSet).r, ((Color)lSet).g, ((Color)lSet).b, ((Color)lSet).a }
+                    : lSet is Vector2 ? new[] { ((Vector2)lSet).x, ((Vector2)lSet).y } : new[] { (float)lSet };
+                lText += ", " + lValue.Key + " " + string.Join(" ", lParts.Select(f => f.ToString("F2", System.Globalization.CultureInfo.InvariantCulture)));
+            }
+            return lText;
+        }
     }
 
     /// <summary>
