@@ -259,8 +259,6 @@ namespace UnityEngine
         public void SetColor(string __property, Color __value) { mValues[__property] = __value; }
         public void SetTextureOffset(string __property, Vector2 __value) { mValues[__property + "_ST"] = __value; }
 
-        public Color GetColor(string __property) { return mValues.ContainsKey(__property) ? (Color)mValues[__property] : Color.white; }
-        public Vector2 GetTextureOffset(string __property) { return mValues.ContainsKey(__property + "_ST") ? (Vector2)mValues[__property + "_ST"] : Vector2.zero; }
 
         /// <summary>
         /// The name and each value set on it (a texture offset under the property's "_ST").
