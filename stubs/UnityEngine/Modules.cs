@@ -259,7 +259,6 @@ namespace UnityEngine
         public void SetColor(string __property, Color __value) { mValues[__property] = __value; }
         public void SetTextureOffset(string __property, Vector2 __value) { mValues[__property + "_ST"] = __value; }
 
-
         /// <summary>
         /// The name and each value set on it (a texture offset under the property's "_ST").
         /// </summary>
