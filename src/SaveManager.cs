@@ -204,7 +204,8 @@ public class SaveManager : MonoBehaviour {
     }
 
     void Update() {
-        if (Input.GetKeyDown(KeyCode.D)) {
+        // The D key clears the save in development builds only, so a player's key keeps it.
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.D)) {
             ResetSaveData();
         }
     }

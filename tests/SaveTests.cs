@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 17: the encrypted save survives a restart of the host; key D clears it.
+/// Job 17: the encrypted save survives a restart of the host; key D clears it in a development build only.
 /// </summary>
 public class SaveTests
 {
@@ -50,6 +50,10 @@ public class SaveTests
             Assert.True(lPark.shirts[3].unlockSeen);
             Assert.False(ShirtAndStageManager.instance.isUnseenShirts());
 
+            Debug.isDebugBuild = false;
+            lPlay.Run("key D", "frames 2");
+            Assert.NotEqual(string.Empty, PlayerPrefs.GetString("a", string.Empty));
+            Debug.isDebugBuild = true;
             lPlay.Run("key D", "frames 2", "quit");
         }
         using (Play lPlay = new Play(lPrefs))

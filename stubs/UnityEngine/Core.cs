@@ -482,6 +482,7 @@ namespace UnityEngine
             frameCount = 0;
             Time.Reset();
             Input.Reset();
+            Debug.isDebugBuild = true;
             Physics2D.sIgnored.Clear();
             PlayerPrefs.sValues = null;
             Holoville.HOTween.HOTween.sTweeners.Clear();

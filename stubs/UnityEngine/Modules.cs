@@ -458,6 +458,11 @@ namespace UnityEngine
 
     public static class Debug
     {
+        /// <summary>
+        /// The host runs as a development build, as the editor does; a release build sets false.
+        /// </summary>
+        public static bool isDebugBuild = true;
+
         public static void Log(object __message)
         {
             Console.WriteLine(__message);
