@@ -21,7 +21,7 @@ public class Trophy : MonoBehaviour
 
     GameObject[] mTrophyArray = new GameObject[4];
 
-    void Start()
+    void Awake()
     {
         // Array order maps stage index to part: stage 0 is the base, stage 3 the head.
         mTrophyArray[0] = mBase;
