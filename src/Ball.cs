@@ -66,7 +66,7 @@ public class Ball : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		if(mTrailGameObject.activeSelf)
+		if(mTrailGameObject.activeSelf || mGoldenTrailGameObject.activeSelf)
 		{
 			if (rigidbody2D.velocity.magnitude < 1f && mIgnoreCollisions == 0)
 			{

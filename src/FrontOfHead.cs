@@ -42,7 +42,7 @@ public class FrontOfHead : MonoBehaviour
 			
 			ballGO.rigidbody2D.AddForce(dir * 300f);
 			
-			ballGO.transform.FindChild("Trail").gameObject.SetActive(true);
+			ball.StartTrail();
 			
 			vicouso = true;
 		}

@@ -98,6 +98,7 @@ public class GameOverRightPanel : MenuTranslationToScreen
         // Read screen contents into the texture
         tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         tex.Apply();
+        Destroy(tex);
     }
 
     protected override void TranslationONStart()

@@ -137,10 +137,11 @@ public class SaveManager : MonoBehaviour {
             foreach (JSONValue val in tSavedHighScores) {
                 JSONObject stageInfo = val.Obj;
                 int stageID = (int)stageInfo["id"].Number;
-                // Find returns null for a stage id in the save that no longer exists, and
-                // SetHighScore then throws.
+                // Find returns null for a stage id in the save that no longer exists, and that
+                // score is skipped.
                 Stage tScoreSetStage = tStages.Find((Stage findStage) => { return findStage.ID == stageID; });
-                tScoreSetStage.SetHighScore((int)stageInfo["score"].Number);
+                if (tScoreSetStage != null)
+                    tScoreSetStage.SetHighScore((int)stageInfo["score"].Number);
             }
             if (tJsonSaveBlock.ContainsKey("MISC")) {
                 JSONObject tMisc = tJsonSaveBlock.GetObject("MISC");

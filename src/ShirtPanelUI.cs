@@ -98,6 +98,7 @@ public class ShirtPanelUI : MenuTranslationToScreen
 		// Handlers are removed before destroy so the item events keep no reference to this panel.
 		mStageBackButton.OnClick -= onStageBackButton;
 		mStageNextButton.OnClick -= onStageNextButton;
+		mCloseButton.OnClick -= onCloseButton;
 		
 
 		foreach (GameObject shirtIcon in mShirtIcons)

@@ -697,7 +697,13 @@ namespace UnityEngine
             GameObject lRoot = __object as GameObject;
             if (lRoot == null)
             {
-                Component lComponent = (Component)__object;
+                // A texture or other asset has no scene part: it is only marked destroyed.
+                Component lComponent = __object as Component;
+                if (lComponent == null)
+                {
+                    __object.mDestroyed = true;
+                    return;
+                }
                 Call(lComponent, "OnDestroy", null);
                 lComponent.mDestroyed = true;
                 lComponent.gameObject.mComponents.Remove(lComponent);
