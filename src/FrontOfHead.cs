@@ -26,7 +26,7 @@ public class FrontOfHead : MonoBehaviour
 			return;
 		}		
 		
-		bool vicouso = false;
+		bool thunderbastard = false;
 		
 		if (UI.instance.mDoubleTapHold && !mPlayer.mMovingLeft && mPlayer.mCurrentAnimation == PLAYER_ANIMATION.RUNNING)
 		{
@@ -44,7 +44,7 @@ public class FrontOfHead : MonoBehaviour
 			
 			ball.StartTrail();
 			
-			vicouso = true;
+			thunderbastard = true;
 		}
 		else
 		{
@@ -60,14 +60,14 @@ public class FrontOfHead : MonoBehaviour
 			
 			ballGO.rigidbody2D.AddForce(dir * power);
 			
-			vicouso = false;
+			thunderbastard = false;
 			
 			Debug.DrawLine(transform.position, (Vector2)transform.position + dir, Color.black, 5f);
 		}
 		
 		ball.ResetCollisionTimer(LAST_TOUCH.HEADER);
 		
-		mPlayer.onFrontHeadedBall(vicouso);
+		mPlayer.onFrontHeadedBall(thunderbastard);
 		
 
 	}

@@ -16,7 +16,7 @@ public class Leaderboards : MonoBehaviour
 			}
 			return __sLeaderBoards;
 		}
-		private set { {} }
+		private set { }
 	}
 	private static	Leaderboards 	__sLeaderBoards;
 
@@ -59,12 +59,12 @@ public class Leaderboards : MonoBehaviour
 	/// </summary>
 	private void ReportScore()
 	{
-		int mScore = GameManager.instance.mScore;
+		int score = GameManager.instance.mScore;
 		Stage stage = ShirtAndStageManager.instance.currentStage;
 		
 		if (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) 
 		{
-			Singletone<GooglePlayManager>.instance.submitScore("stage_" + stage.name, mScore);			
+			Singletone<GooglePlayManager>.instance.submitScore("stage_" + stage.name, score);			
 		}
 	}
 

@@ -57,9 +57,9 @@ public class Player : MonoBehaviour {
         if (e.Data.Name == "overheadStart") {
             // The rise takes half the clip, measured from the clip on the track that fired the
             // event; the fall in onOverheadKickHeightReached takes the other half.
-            float tShudder = state.GetCurrent(trackIndex).Animation.Duration / 2;
+            float tHalfDuration = state.GetCurrent(trackIndex).Animation.Duration / 2;
             // Relative move, 1 unit up from wherever the body currently sits.
-            HOTween.To(transform, tShudder, new TweenParms().NewProp("localPosition", new Vector3(0, 1.0f, 0), true).OnComplete(onOverheadKickHeightReached));
+            HOTween.To(transform, tHalfDuration, new TweenParms().NewProp("localPosition", new Vector3(0, 1.0f, 0), true).OnComplete(onOverheadKickHeightReached));
         }
         else if (e.Data.Name == "overheadStop") {
         }
@@ -69,14 +69,14 @@ public class Player : MonoBehaviour {
     }
 
     void onOverheadKickHeightReached() {
-        float tShudder = mMonkeyAnimation.state.GetCurrent(0).Animation.Duration / 2;
+        float tHalfDuration = mMonkeyAnimation.state.GetCurrent(0).Animation.Duration / 2;
         // Absolute target, not relative, so the body lands back at its rest height even if the
         // rise tween was cut short.
-        HOTween.To(transform, tShudder, new TweenParms().NewProp("localPosition", new Vector3(0, -0.3366928f, 0), false));
+        HOTween.To(transform, tHalfDuration, new TweenParms().NewProp("localPosition", new Vector3(0, -0.3366928f, 0), false));
         // Nudge the parent 0.1 forward only while that keeps it left of the right stop, as this
         // tween bypasses the clamp in MovePlayer.
         if (transform.parent.localPosition.x + 0.1f < mRightStopPosition)
-            HOTween.To(transform.parent, tShudder * 0.5f, new TweenParms().NewProp("localPosition", new Vector3(0.1f, 0, 0), true));
+            HOTween.To(transform.parent, tHalfDuration * 0.5f, new TweenParms().NewProp("localPosition", new Vector3(0.1f, 0, 0), true));
     }
 
     /// <summary>

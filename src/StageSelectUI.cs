@@ -52,10 +52,10 @@ public class StageSelectUI : MenuTranslationToScreen
         mTrophyClicker.OnClick      += onTrophyClickButton;
         mSwitchStageButton.OnClick  += onSwitchStageButton;
 
-        var shirtData = ShirtAndStageManager.instance.GetStageList();
+        var lStages = ShirtAndStageManager.instance.GetStageList();
 
         // Always opens on the first stage in the list.
-        mCurrentStage   = shirtData[mCurrentStageIndex];
+        mCurrentStage   = lStages[mCurrentStageIndex];
 
         RefreshData();
 
