@@ -71,8 +71,6 @@ public class Leaderboards : MonoBehaviour
 	
 	public void ShowLeaderBoards()
 	{
-		Stage stage = ShirtAndStageManager.instance.currentStage;
-		
 		Singletone<GooglePlayManager>.instance.showLeaderBoardsUI();	
 	}
 }

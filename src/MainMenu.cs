@@ -120,7 +120,7 @@ public class MainMenu : MenuTranslationToScreen
 	{
 		// Each panel prefab is instantiated fresh on every tap, with no check for one already
 		// open.
-		GameObject newPanel = Instantiate(Resources.Load("Prefabs/StagePanel", typeof(GameObject))) as GameObject;
+		Instantiate(Resources.Load("Prefabs/StagePanel", typeof(GameObject)));
 		
 		Anal.instance.ReportMenuEnter("StageSelectUI");
 		
@@ -130,7 +130,7 @@ public class MainMenu : MenuTranslationToScreen
 	
 	private void onChangeShirtButtonDown()
 	{
-		GameObject newPanel = Instantiate(Resources.Load("Prefabs/ShirtPanel", typeof(GameObject))) as GameObject;
+		Instantiate(Resources.Load("Prefabs/ShirtPanel", typeof(GameObject)));
 		
 		Anal.instance.ReportMenuEnter("ShirtSelectUI");
 		
@@ -140,7 +140,7 @@ public class MainMenu : MenuTranslationToScreen
 	
 	private void onClickOptionsButtonDown()
 	{
-		GameObject newPanel = Instantiate(Resources.Load("Prefabs/SettingsPanel", typeof(GameObject))) as GameObject;
+		Instantiate(Resources.Load("Prefabs/SettingsPanel", typeof(GameObject)));
 		
 		Anal.instance.ReportMenuEnter("Settings");
 		

@@ -114,7 +114,6 @@ public class SaveManager : MonoBehaviour {
         string tDecrypt = PlayerPrefs.GetString("a", string.Empty);
         if (!tDecrypt.Equals(string.Empty)) {
             JSONObject tJsonSaveBlock = JSONObject.Parse(Decrypt(tDecrypt));
-            string tVersion = tJsonSaveBlock.GetString("version");
 
 
             if (tJsonSaveBlock.ContainsKey("SETTINGS")) {
@@ -237,7 +236,6 @@ public class SaveManager : MonoBehaviour {
         string tDecrypt = PlayerPrefs.GetString("b", string.Empty);
         if (!tDecrypt.Equals(string.Empty)) {
             JSONObject tJsonSaveBlock = JSONObject.Parse(Decrypt(tDecrypt));
-            string tVersion = tJsonSaveBlock.GetString("version");
             ShirtAndStageManager.instance.LoadSaveBlock(tJsonSaveBlock);
         }
 

@@ -398,7 +398,7 @@ public class ShirtAndStageManager : MonoBehaviour
 			Stage stage = mAllStagesList[stageIndex];
 
 			JSONObject stageObject = new JSONObject();
-			stageObject.Add("id" , (double)(stage.ID));
+			stageObject.Add("id" , stage.ID);
 			stageObject.Add("unlocked" , stage.unlocked);
 			
 
@@ -410,7 +410,7 @@ public class ShirtAndStageManager : MonoBehaviour
 				if (shirt.unlocked)
 				{
 					JSONObject shirtObject = new JSONObject();
-					shirtObject.Add("id" , (double)(shirt.ID));
+					shirtObject.Add("id" , shirt.ID);
 					shirtObject.Add("unlockedSeen" , shirt.unlockSeen );
 					shirts.Add(shirtObject);
 				}

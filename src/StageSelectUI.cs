@@ -223,7 +223,7 @@ public class StageSelectUI : MenuTranslationToScreen
 
     void onTrophyClickButton()
     {
-        GameObject lPanel = Instantiate(Resources.Load("Prefabs/TrophyPanel", typeof(GameObject))) as GameObject;
+        Instantiate(Resources.Load("Prefabs/TrophyPanel", typeof(GameObject)));
         Debug.Log("TROPHY");
     }
 

@@ -40,8 +40,6 @@ public class Trophy : MonoBehaviour
     {
         List<Stage> lStages = ShirtAndStageManager.instance.GetStageList();
 
-        bool result = false;
-        
         for (int i = 0; i < lStages.Count; i++)
         {
             if (lStages[i].AllShirtsUnlocked())
@@ -54,6 +52,6 @@ public class Trophy : MonoBehaviour
             }
         }
 
-        return result;
+        return false;
     }
 }

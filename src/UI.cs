@@ -298,7 +298,7 @@ public class UI : MonoBehaviour {
 	// Pause game button
 	void onPauseGameButton()
 	{
-		GameObject obj = Instantiate(Resources.Load("Prefabs/PauseMenu",typeof(GameObject)) as GameObject) as GameObject;
+		Instantiate(Resources.Load("Prefabs/PauseMenu",typeof(GameObject)));
 		GameManager.instance.SetPaused(true);
 	}
 	
@@ -320,7 +320,7 @@ public class UI : MonoBehaviour {
 		// Any other call, including onto screen with a menu already present, needs mMainMenu to be
 		// set.
 		if ( __ontoScreen && mMainMenu == null ) {
-			GameObject obj = Instantiate(Resources.Load("Prefabs/MainMenu",typeof(GameObject)) as GameObject) as GameObject;
+			GameObject obj = Instantiate(Resources.Load("Prefabs/MainMenu",typeof(GameObject))) as GameObject;
 			obj.transform.parent = this.transform;
 			mMainMenu = (obj.transform.FindChild("MainMenu")).GetComponent<MainMenu>();
 		}
