@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4 to 7: headers, overhead kicks, goals and golden balls, and the rules they rest on.
+/// Headers, overhead kicks, goals and golden balls, and the rules they rest on.
 /// </summary>
 public class BallTests
 {

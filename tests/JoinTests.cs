@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The joins that no file of the first commit made: ground, missed goal, gull return, ball trail.
+/// How the parts meet: the ground, the missed goal, the gull's return and the ball's trail.
 /// </summary>
 public class JoinTests
 {

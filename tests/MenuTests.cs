@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 to 16, 18, 19 and 21: the menus and panels, and the stages' animations.
+/// The menus and panels, and the stages' animations.
 /// </summary>
 public class MenuTests
 {

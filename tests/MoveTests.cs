@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 3: moving by keys, buttons and the slider, clamped to the stops.
+/// Moving by keys, buttons and the slider, clamped to the stops.
 /// </summary>
 public class MoveTests
 {

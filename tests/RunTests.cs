@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 to 11, 20 and 22: the end of a run, unlocks, sounds and the game-over right panel.
+/// The end of a run, unlocks, sounds and the game-over right panel.
 /// </summary>
 public class RunTests
 {

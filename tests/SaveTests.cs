@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 17: the encrypted save survives a restart of the host; key D clears it in a development build only.
+/// The encrypted save survives a restart of the host; key D clears it in a development build only.
 /// </summary>
 public class SaveTests
 {
