@@ -536,7 +536,7 @@ public void RestartGame()
 
             float lballDiff = lDistance.magnitude;
 
-            if (lballDiff < 0.3f) // Big Distance
+            if (lballDiff < 0.3f) // Small Distance
             {
                 lBall.rigidbody2D.velocity = Vector2.zero;
 
@@ -548,7 +548,7 @@ public void RestartGame()
 
                 SoundManager.instance.PlayRandomKickSound();
             }
-            else if (lballDiff <= 0.6f) // Small Distance
+            else if (lballDiff <= 0.6f) // Big Distance
             {
                 if(overHeadSweetSpot.position.y >= i_gameObject.transform.position.y)
                 {

@@ -83,7 +83,7 @@ public class SaveManager : MonoBehaviour {
     /// <summary>
     /// Only gains are added to the rolling total; losses and zero changes are ignored.
     /// </summary>
-    void onScoreChange(int __scoreChange, int _currentScore) {
+    void onScoreChange(int __scoreChange, int __currentScore) {
         if (__scoreChange > 0) {
             currentRollingScore += __scoreChange;
             if (onRollingScoreChange != null)
@@ -280,14 +280,14 @@ public class SaveManager : MonoBehaviour {
     string Decrypt(string toDecrypt) {
         byte[] keyArray = System.Text.Encoding.UTF8.GetBytes(mKey1.ToString() + mKey2.ToString() + mKey3.ToString() + mKey4.ToString());
         // A stored value that is not valid Base64 or was made with another key throws here.
-        byte[] toEncryptArray = Convert.FromBase64String(toDecrypt);
+        byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
 
         var rDel = new System.Security.Cryptography.RijndaelManaged();
         rDel.Key = keyArray;
         rDel.Mode = System.Security.Cryptography.CipherMode.ECB;
         rDel.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
         System.Security.Cryptography.ICryptoTransform cTransform = rDel.CreateDecryptor();
-        byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+        byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
         return System.Text.Encoding.UTF8.GetString(resultArray);
     }
 }
